@@ -20,6 +20,11 @@ public static class Fncs
         return val != null;
     }
 
+    public static int Binary(bool value)
+    {
+        return value ? 1 : 0;
+    }
+
     public static int POINTS = 0;
     public static string PadNumber(this int num, int digits)
     {
@@ -37,3 +42,9 @@ public static class Fncs
         return int.Parse(System.Math.Round(double.Parse(num.ToString())).ToString());
     }
 }
+
+// The Unity tags that GameObjectIs compares with.
+public enum TAG { sneeze_ball, fan, vent }
+
+// Divided by 20 in Person.CalculateInfected: a normal immune system scales a chance by 1.
+public enum ImmuneSystem { Normal = 20 }
