@@ -125,10 +125,21 @@ namespace UnityEngine
             return c;
         }
 
+        // As in Unity, a script's exception is logged and the frame goes on.
         internal bool Call(string method, object value = null)
         {
             var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
+            try
+            {
+                if (m != null && m.GetParameters().Length > (value == null ? 0 : 1))
+                    Debug.LogFormat("{0}.{1} needs a value", GetType().Name, method);
+                else
+                    m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e);
+            }
             return m != null;
         }
     }
