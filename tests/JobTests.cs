@@ -59,14 +59,16 @@ public class JobTests
     {
         var player = Find("Person1");
         var camera = Find("Person1Camera").transform;
+        player.transform.position = new Vector3(4, 0, 6);
+        player.transform.eulerAngles = new Vector3(0, 180, 0);
         Do("W 45");
-        Assert.Equal(90, camera.eulerAngles.y, 0.1);
+        Assert.Equal(270, camera.eulerAngles.y, 0.1);
         var status = Do("Mouse0");
         var ball = Find("SneezeBall(Clone)");
         Assert.True((ball.transform.position - camera.position).magnitude < 1);
-        Assert.Equal(270, ball.transform.eulerAngles.y, 0.1);
+        Assert.Equal(90, ball.transform.eulerAngles.y, 0.1);
         Assert.True(ball.GetComponent<Rigidbody>().velocity.magnitude > 1);
-        Assert.NotNull(Find("Crosshair(Clone)"));
+        Assert.True((Find("Crosshair(Clone)").transform.position - new Vector3(4, 0, -4)).magnitude < 0.001);
         Assert.Null(Find("Crosshair"));
         Assert.Equal("Sneeze", player.GetComponent<AudioSource>().clip.name);
         Assert.True(player.GetComponent<AudioSource>().isPlaying);
@@ -128,21 +130,21 @@ public class JobTests
     [Fact]
     public void ChanceIsScaledByAntibioticsAndScores()
     {
-        Fncs.rand = new Draws(20);
+        Fncs.rand = new Draws(30);
         Person healthy = Get<Person>("Person2"), treated = Get<Person>("Person3");
         healthy.AddInfectionProbability(50);
         treated.AddInfectionProbability(50);
         int points = Fncs.POINTS;
-        Assert.False(healthy.CalculateInfected());
+        Assert.False(treated.CalculateInfected());
         Assert.Equal(points, Fncs.POINTS);
-        Assert.True(treated.CalculateInfected());
+        Assert.True(healthy.CalculateInfected());
         Assert.Equal(points + 50, Fncs.POINTS);
     }
 
     [Fact]
     public void BallSplatsThenThePlayerReturns()
     {
-        Do("Mouse0", "hit Floor");
+        Do("Mouse0", "hit Floor", "hit Floor");
         var ball = Find("SneezeBall(Clone)");
         Assert.False(ball.GetComponent<Renderer>().enabled);
         Assert.Equal("Splat", ball.GetComponent<AudioSource>().clip.name);

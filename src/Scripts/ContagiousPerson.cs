@@ -112,7 +112,7 @@ public class ContagiousPerson : MonoBehaviour
         yield return new WaitForSeconds(delay);
     }
 
-    Vector3 destination => transform.TransformVector(new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z + range));
+    Vector3 destination => transform.position + transform.TransformVector(new Vector3(0, 0, range));
     
 
     public void ReturnToView()

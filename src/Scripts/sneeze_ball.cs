@@ -21,6 +21,7 @@ public class sneeze_ball : MonoBehaviour
 
     private Vector3 originalVelocity;
     private ContagiousPerson cp;
+    private Coroutine splat;
 
     // Use this for initialization
     void Start()
@@ -76,7 +77,7 @@ public class sneeze_ball : MonoBehaviour
     void OnCollisionEnter(Collision collision)
     {
 
-        if (cp != null)
+        if (cp != null && splat == null)
         {
             if (sneezeRenderer.NotNull())
             {
@@ -84,7 +85,7 @@ public class sneeze_ball : MonoBehaviour
             }
 
 
-            StartCoroutine(Splat());
+            splat = StartCoroutine(Splat());
         }
     }
 
