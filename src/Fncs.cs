@@ -11,7 +11,6 @@ public static class Fncs
     public static int Day = 1;
     public static bool InRange(float number, float range)
     {
-        int i = number.RoundFloat();
         return rand.Next(range.RoundFloat()) <= number;
     }
     public static bool NotNull(this object val, string name = "[unspecified variable]")

@@ -39,8 +39,6 @@ public class sneeze_ball : MonoBehaviour
         {
             float newAngle = rotationSpeed * Time.deltaTime;
 
-            float angle = ((rY > 180) ? rY - 360 : rY);
-
             if (Input.GetKey(leftKey))
             {
                 Rotate(-newAngle);
