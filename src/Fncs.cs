@@ -38,7 +38,7 @@ public static class Fncs
 
     public static int RoundFloat(this float num)
     { 
-        return int.Parse(System.Math.Round(double.Parse(num.ToString())).ToString());
+        return (int)System.Math.Round(num);
     }
 }
 
