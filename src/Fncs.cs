@@ -45,5 +45,5 @@ public static class Fncs
 // The Unity tags that GameObjectIs compares with.
 public enum TAG { sneeze_ball, fan, vent }
 
-// Divided by 20 in Person.CalculateInfected: a normal immune system scales a chance by 1.
+// Person.CalculateInfected divides by Normal: a normal immune system scales a chance by 1.
 public enum ImmuneSystem { Normal = 20 }

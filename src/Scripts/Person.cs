@@ -34,7 +34,7 @@ public class Person : MonoBehaviour
 
         foreach (float percentage in infectedprobabilities)
         {//nemoc individukální pro každého člověka
-            float Probability = percentage * ((int)immuneSystem / 20f) * (1 - Fncs.Binary(onAntiBiotics) * 0.5f);
+            float Probability = percentage * ((int)immuneSystem / (float)ImmuneSystem.Normal) * (1 - Fncs.Binary(onAntiBiotics) * 0.5f);
             if (Fncs.InRange(Probability, range))
             {//tady na pozadí pokud nakází tak se přidají body
                 // ++score
